@@ -1,0 +1,33 @@
+using UnityEngine;
+using Soomla.Store;
+
+public class CrystalTextUpdater : MonoBehaviour {
+	private SpriteText spriteText;
+	/// <summary>
+	/// Starts at -1 so the first frame always draws and pops.
+	/// </summary>
+	private int lastUpdate = -1;
+	
+	// Use this for initialization
+	void Start () {
+		spriteText = GetComponent<SpriteText>();
+		
+		if(spriteText == null)
+			Debug.LogError("spriteText == null");
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Index 0 is the crystal currency, the only one GameStoreAssets defines.
+		int text = StoreInfo.Currencies[0].GetBalance();
+		if(text != lastUpdate) {
+			lastUpdate = text;
+			spriteText.Text = text.ToString();
+			LeanTween.cancel(gameObject);
+			float r = 1.3f;
+			transform.localScale = new Vector3(r, r, r);
+			// Uses estimated time so the pop still plays when game time is paused.
+			LeanTween.scale(gameObject, Vector3.one, 0.5f).setEase(LeanTweenType.easeInBack).setUseEstimatedTime(true);
+		}
+	}
+}

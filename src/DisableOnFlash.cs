@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DisableOnFlash : MonoBehaviour
+{
+	void Start () {
+	}
+}
