@@ -21,7 +21,7 @@ public class CollisionManager : MonoBehaviour
 
 	private bool InputIsEnabled()
 	{
-		return SummaryPanel.Instance.GetState() == SummaryPanel.State.NONE && !PauseGame.IsPaused()
+		return SummaryPanel.Instance.GetState() == SummaryPanel.State.Hidden && !PauseGame.IsPaused()
 			&& !SaveMe.Instance.isShowed && !BuyCrystals.Instance.gameObject.activeSelf;
 	}
 

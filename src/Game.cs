@@ -400,7 +400,7 @@ public class Game : MonoBehaviour
                 towerButton.priceText.transform.parent
                     = obj.transform.parent;
 
-                var showText = t == ((int)Tower.Type.Shiftback) && GetCurrentLevel() == 0;
+                var showText = t == ((int)Tower.Type.ShiftBack) && GetCurrentLevel() == 0;
 
                 towerButton.Hide(showText);
 
@@ -969,6 +969,12 @@ public class Game : MonoBehaviour
         if (StoreInventory.GetItemBalance("currency_crystal") >= POWERUP_ARMAGEDDON_PRICE)
         {
             StartCoroutine(LaunchArmageddon());
+
+            foreach (var comet in comets)
+            {
+                comet.Fire();
+            }
+            SoundsContainer.Instance.powerupArmageddon.Play();
             
             GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
@@ -1195,6 +1201,7 @@ public class Game : MonoBehaviour
         Time.timeScale = 1.0f;
 
         SummaryPanel.Instance.Init(0, score, stars);
+        SummaryPanel.Instance.Show();
 
         GoogleAnalytics.Instance.LogEvent("gameplay", "win level " + (GetCurrentLevel() + 1), score);
         UnityAnalytics.CustomEvent("gameplay", new Dictionary<string, object>

@@ -1,0 +1,41 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts a level on a fresh engine with its own PlayerPrefs file, as the start does.</summary>
+public static class Play
+{
+	public static void Level(int level, bool adReady = true, int crystals = 0)
+	{
+		Debug.quiet = true;
+		Engine.Reset();
+		Engine.exceptions.Clear();
+		PlayerPrefs.path = Path.GetTempFileName();
+		File.WriteAllText(PlayerPrefs.path, "{\"soomla_balance_currency_crystal\":" + crystals + "}");
+		GameStateBase.Load();
+		UnityEngine.Random.seed = 1;
+		AppodealAds.Unity.Api.Appodeal.loaded = adReady;
+		UnityEngine.Advertisements.Advertisement.ready = adReady;
+		Host.Setup();
+		Host.StartLevel(level);
+	}
+
+	/// <summary>Runs the input line and returns the status line.</summary>
+	public static string Do(string line)
+	{
+		var status = Host.Execute(line);
+		Assert.Empty(Engine.exceptions);
+		return status;
+	}
+
+	public static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
+
+	public static int Cash { get { return int.Parse(Find<SpriteText>("CashText").Text); } }
+
+	public static Tower[] Towers { get { return GameObject.FindGameObjectsWithTag("Tower").Select(t => t.GetComponent<Tower>()).ToArray(); } }
+
+	public static Enemy[] Enemies { get { return GameObject.FindGameObjectsWithTag("Enemy").Select(t => t.GetComponent<Enemy>()).ToArray(); } }
+}
