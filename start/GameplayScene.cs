@@ -141,10 +141,10 @@ public static class GameplayScene
 
 		var enemyPrefabs = new[]
 		{
-			EnemyPrefab("EnemyNormal", Enemy.Type.Normal, 10, 3, 10, 5, 80, pow),
-			EnemyPrefab("EnemyFast", Enemy.Type.Fast, 15, 2, 8, 6, 60, pow),
-			EnemyPrefab("EnemyCrusher", Enemy.Type.Crusher, 8, 6, 20, 8, 120, pow),
-			EnemyPrefab("EnemyBoss", Enemy.Type.Boss, 6, 15, 30, 20, 200, pow)
+			EnemyPrefab("EnemyNormal", Enemy.Type.Normal, 3, 2, 5, 5, 80, pow),
+			EnemyPrefab("EnemyFast", Enemy.Type.Fast, 5, 1.5f, 4, 6, 60, pow),
+			EnemyPrefab("EnemyCrusher", Enemy.Type.Crusher, 2.5f, 4, 10, 8, 120, pow),
+			EnemyPrefab("EnemyBoss", Enemy.Type.Boss, 2, 10, 15, 20, 200, pow)
 		};
 
 		var pads = Prefab("Pads");

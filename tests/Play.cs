@@ -31,6 +31,27 @@ public static class Play
 		return status;
 	}
 
+	/// <summary>Runs the intro sweep to its end (closing the unlock popup where there is one).</summary>
+	public static string Intro()
+	{
+		var status = Do("wait 6");
+		if (status.Contains("PowerupPopup")) status = Do("click PopupOK");
+		return Do("wait 1");
+	}
+
+	/// <summary>Drags the tower button of that type onto the cell.</summary>
+	public static string Drop(string tower, int row, int col)
+	{
+		return Do("drag Button" + tower + " " + (-488 + 122 * col) + " " + Game.Instance.GetRowCenterY(row));
+	}
+
+	/// <summary>An enemy of that type, spawned as the spawner does.</summary>
+	public static Enemy Spawn(Enemy.Type type)
+	{
+		Game.Instance.SpawnEnemy(type);
+		return Enemies.Last();
+	}
+
 	public static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
 	public static int Cash { get { return int.Parse(Find<SpriteText>("CashText").Text); } }

@@ -8,26 +8,83 @@ public class SceneTests
 	public void LevelStartBuildsTheBoardAndSweepsIntoTheGui()
 	{
 		Play.Level(0);
-		var status = Play.Do("wait 7");
+		var status = Play.Intro();
 		Assert.Contains("board=3x9", status);
 		Assert.Equal(27, GameObject.FindGameObjectsWithTag("Cell").Length);
 		Assert.Contains("buttons=[Bank Normal]", status);
 		Assert.Contains("GUI", status);
 		Assert.Equal(60, Play.Cash);
-		Assert.Equal(0, Play.Find<Game>("Game").boardCamera.transform.position.x, 1);
+		Assert.Equal(0, Game.Instance.boardCamera.transform.position.x, 1);
+		Assert.Equal(400, Game.Instance.upperPanel.transform.localPosition.y, 1);
 	}
 
 	[Fact]
-	public void DroppingATowerOnAFreeCellBuildsItAndPays()
+	public void DroppingATowerBuildsItPaysAndDisablesWhatCashNoLongerCovers()
+	{
+		Play.Level(1);
+		Play.Intro();
+		var status = Play.Drop("Normal", 0, 3);
+		Assert.Equal(Tower.Type.Normal, Assert.Single(Play.Towers).type);
+		Assert.Equal(55, Play.Cash);
+		Assert.Contains("buttons=[Bank Normal]", status);
+
+		status = Play.Drop("Bank", 0, 3);
+		Assert.Single(Play.Towers);
+		Assert.Equal(55, Play.Cash);
+
+		status = Play.Drop("Normal", 1, 3);
+		Assert.Equal(2, Play.Towers.Length);
+		Assert.Contains("Normal(off)]", status);
+		Play.Drop("Normal", 2, 3);
+		Assert.Equal(2, Play.Towers.Length);
+	}
+
+	[Fact]
+	public void FastForwardSwitchesThreeTimesSpeedOnAndOff()
 	{
 		Play.Level(0);
-		Play.Do("wait 7");
-		Play.Do("drag ButtonBank -488 0");
-		Assert.Equal(Tower.Type.Bank, Assert.Single(Play.Towers).type);
-		Assert.Equal(35, Play.Cash);
+		Play.Intro();
+		Assert.Contains("speed=3", Play.Do("click FastForward"));
+		Assert.Contains("speed=1.5", Play.Do("click FastForward"));
+	}
 
-		Play.Do("drag ButtonNormal -488 0");
-		Assert.Single(Play.Towers);
-		Assert.Equal(35, Play.Cash);
+	[Fact]
+	public void TheBoardHandleScrollsTheBoardCameraAfterTheIntro()
+	{
+		Play.Level(0);
+		Play.Do("drag CameraHandle 50 -330");
+		Play.Do("wait 6");
+		Assert.Equal(-50, Game.Instance.boardCamera.transform.position.x, 1);
+		Play.Do("drag CameraHandle -500 -330");
+		var limit = 800 - Camera.main.orthographicSize * Camera.main.aspect - 2;
+		Assert.Equal(limit, Game.Instance.boardCamera.transform.position.x, 1);
+	}
+
+	[Fact]
+	public void TheTutorialStepsOnAsBanksAndTowersAreDropped()
+	{
+		Play.Level(0);
+		Assert.Contains("HintDragBankOnBoard", Play.Intro());
+		Play.Drop("Bank", 0, 0);
+		var status = Play.Drop("Bank", 1, 0);
+		Assert.Contains("HintCollectMoreCash", status);
+		Assert.DoesNotContain("buttons=[Bank", status);
+		status = Play.Do("wait 30");
+		Assert.Contains("HintDragTowerOnBoard", status);
+		Play.Drop("Normal", 0, 2);
+		status = Play.Drop("Normal", 1, 2);
+		Assert.Contains("HintProtectBase", status);
+		Assert.DoesNotContain("HintProtectBase", Play.Do("wait 5"));
+	}
+
+	[Fact]
+	public void TheBarrierAndCrystalCrusherHintsShowAndHide()
+	{
+		Play.Level(1);
+		Assert.Contains("HintBarrier", Play.Intro());
+		Assert.DoesNotContain("HintBarrier", Play.Do("wait 5"));
+		Play.Level(2);
+		Assert.Contains("HintCrystalCrusher", Play.Do("wait 4"));
+		Assert.DoesNotContain("HintCrystalCrusher", Play.Do("wait 3"));
 	}
 }
