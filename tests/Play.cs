@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>Starts a level on a fresh engine with its own PlayerPrefs file, as the start does.</summary>
 public static class Play
 {
-	public static void Level(int level, bool adReady = true, int crystals = 0)
+	public static void Level(int level, bool adReady = true, int crystals = 10)
 	{
 		Debug.quiet = true;
 		Engine.Reset();
@@ -50,6 +50,13 @@ public static class Play
 	{
 		Game.Instance.SpawnEnemy(type);
 		return Enemies.Last();
+	}
+
+	/// <summary>Runs in steps of 0.05 s until the condition holds (at most the given seconds).</summary>
+	public static void Until(System.Func<bool> condition, float seconds = 10)
+	{
+		for (float t = 0; t < seconds && !condition(); t += 0.05f) Do("wait 0.05");
+		Assert.True(condition());
 	}
 
 	public static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
