@@ -30,13 +30,14 @@ public class PanelTests
 		Assert.Contains("SaveMe", status);
 		Assert.Contains("speed=0", status);
 		Assert.Equal("5", Play.Find<SpriteText>("SaveMeCounter").Text);
+		int shown = AppodealAds.Unity.Api.Appodeal.shown;
 		status = Play.Do("click SaveMeButton");
 		status = Play.Do("wait 0.5");
 		Assert.Contains("hp=5", status);
 		Assert.Contains("speed=1.5", status);
 		Assert.DoesNotContain("SaveMe", status);
 		Assert.False(enemy.gameObject.activeSelf);
-		Assert.Equal(1, AppodealAds.Unity.Api.Appodeal.shown);
+		Assert.Equal(shown + 1, AppodealAds.Unity.Api.Appodeal.shown);
 
 		HpText.Instance.SubtractHp(5);
 		status = Play.Do("wait 7");
