@@ -87,4 +87,26 @@ public class SceneTests
 		Assert.Contains("HintCrystalCrusher", Play.Do("wait 4"));
 		Assert.DoesNotContain("HintCrystalCrusher", Play.Do("wait 3"));
 	}
+
+	[Fact]
+	public void TheHudIsLaidOutToTheScreensAspect()
+	{
+		try
+		{
+			Screen.width = 1024;
+			Screen.height = 768;
+			Play.Level(1);
+			Play.Do("wait 0.1");
+			Assert.Equal(1200 / (4f / 3) / 2, Camera.main.orthographicSize, 2);
+			Assert.Equal(450, Game.Instance.boardCamera.orthographicSize, 2);
+			float width = Camera.main.orthographicSize * Camera.main.aspect;
+			Assert.Equal(-width - 300 + 600, Play.Find<HpText>("HpText").transform.localPosition.x, 2);
+			Assert.Equal(width + 550 - 600, GameObject.Find("Pause").transform.localPosition.x, 2);
+		}
+		finally
+		{
+			Screen.width = 1280;
+			Screen.height = 720;
+		}
+	}
 }
