@@ -160,7 +160,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return go.renderer; } }
 		public Camera camera { get { return go.GetComponent<Camera>(); } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
@@ -168,7 +167,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A plain translation hierarchy: the world position is the sum of the local ones.</summary>
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -181,8 +180,6 @@ namespace UnityEngine
 			get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
 			set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
 		}
-
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 
 		public Transform parent
 		{
@@ -203,11 +200,6 @@ namespace UnityEngine
 			if (value != null) value.children.Add(this);
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
-
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 
 	public class Behaviour : Component
@@ -226,11 +218,6 @@ namespace UnityEngine
 			Engine.coroutines.Add(c);
 			c.Step();
 			return c;
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true;
 		}
 
 		/// <summary>Calls the method by name after delay seconds of scaled time.</summary>
@@ -254,7 +241,7 @@ namespace UnityEngine
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal enum Wait { Frame, Seconds, Fixed, EndOfFrame, Other }
+		internal enum Wait { Frame, Seconds, Fixed, EndOfFrame }
 
 		internal readonly MonoBehaviour owner;
 		readonly IEnumerator routine;
@@ -262,7 +249,6 @@ namespace UnityEngine
 		internal float due;
 		internal int frame;
 		internal bool done;
-		internal Coroutine inner;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -283,7 +269,6 @@ namespace UnityEngine
 			if (current is WaitForSeconds w) { wait = Wait.Seconds; due = Time.time + w.seconds; }
 			else if (current is WaitForFixedUpdate) wait = Wait.Fixed;
 			else if (current is WaitForEndOfFrame) wait = Wait.EndOfFrame;
-			else if (current is Coroutine c) { wait = Wait.Other; inner = c; }
 			else wait = Wait.Frame;
 		}
 	}

@@ -107,7 +107,6 @@ namespace UnityEngine
 			}
 			Resume(Coroutine.Wait.Frame);
 			Resume(Coroutine.Wait.Seconds);
-			Resume(Coroutine.Wait.Other);
 			if (frameUpdate != null) frameUpdate();
 			Resume(Coroutine.Wait.EndOfFrame);
 			coroutines.RemoveAll(c => c.done);
@@ -152,7 +151,6 @@ namespace UnityEngine
 				switch (wait)
 				{
 					case Coroutine.Wait.Seconds: ready = c.due <= Time.time; break;
-					case Coroutine.Wait.Other: ready = c.inner.done; break;
 					case Coroutine.Wait.Fixed: ready = true; break;
 					default: ready = c.frame < Time.frameCount || wait == Coroutine.Wait.EndOfFrame; break;
 				}
