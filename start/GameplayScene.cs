@@ -384,6 +384,13 @@ public static class GameplayScene
 		return root;
 	}
 
+	static T BulletPrefab<T>(string name) where T : Bullet, new()
+	{
+		var bullet = Prefab(name);
+		bullet.tag = "Bullet";
+		return bullet.AddComponent<T>();
+	}
+
 	static GameObject[] TowerPrefabs(GameObject pow, GameObject hit, BankCash bankCash)
 	{
 		var prefabs = new GameObject[6];
@@ -402,17 +409,13 @@ public static class GameplayScene
 					break;
 				case Tower.Type.Normal:
 					var simple = root.AddComponent<TowerSimple>();
-					var bullet = Prefab("BulletSimple");
-					bullet.tag = "Bullet";
-					simple.bulletSimplePrefab = bullet.AddComponent<BulletSimple>();
+					simple.bulletSimplePrefab = BulletPrefab<BulletSimple>("BulletSimple");
 					simple.bulletSimplePrefab.hitParticle = hit;
 					tower = simple;
 					break;
 				case Tower.Type.Freezer:
 					var freezer = root.AddComponent<TowerFreezer>();
-					var ice = Prefab("BulletFreezer");
-					ice.tag = "Bullet";
-					freezer.bulletFreezerPrefab = ice.AddComponent<BulletFreezer>();
+					freezer.bulletFreezerPrefab = BulletPrefab<BulletFreezer>("BulletFreezer");
 					freezer.bulletFreezerPrefab.particlePrefab = hit;
 					freezer.bulletFreezerPrefab.hitParticlePrefab = hit;
 					tower = freezer;
@@ -422,9 +425,7 @@ public static class GameplayScene
 					break;
 				case Tower.Type.Rocket:
 					var rocketTower = root.AddComponent<TowerRocket>();
-					var rocket = Prefab("Rocket");
-					rocket.tag = "Bullet";
-					rocketTower.rocketPrefab = rocket.AddComponent<Rocket>();
+					rocketTower.rocketPrefab = BulletPrefab<Rocket>("Rocket");
 					rocketTower.rocketPrefab.powPrefab = pow;
 					rocketTower.rocketPrefab.particlePrefab = hit;
 					rocketTower.rocketPrefab.hitParticlePrefab = hit;

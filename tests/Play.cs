@@ -48,8 +48,9 @@ public static class Play
 	/// <summary>An enemy of that type, spawned as the spawner does.</summary>
 	public static Enemy Spawn(Enemy.Type type)
 	{
+		var before = Enemies;
 		Game.Instance.SpawnEnemy(type);
-		return Enemies.Last();
+		return Enemies.Single(e => !before.Contains(e));
 	}
 
 	/// <summary>Runs in steps of 0.05 s until the condition holds (at most the given seconds).</summary>
