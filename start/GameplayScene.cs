@@ -129,15 +129,8 @@ public static class GameplayScene
 		var areaExplosion = Prefab("AreaExplosion");
 		areaExplosion.AddComponent<PackedSprite>();
 
-		var fallingCash = Prefab("FallingCash");
-		fallingCash.AddComponent<Cash>();
-		var bankCash = Prefab("BankCash").AddComponent<BankCash>();
-		bankCash.tapParticle = tapParticle;
-		bankCash.flash = Sprite("Flash", bankCash.gameObject);
-		bankCash.sprite = Sprite("Coin", bankCash.gameObject);
-		fallingCash.GetComponent<Cash>().tapParticle = tapParticle;
-		fallingCash.GetComponent<Cash>().flash = Sprite("Flash", fallingCash);
-		fallingCash.GetComponent<Cash>().sprite = Sprite("Coin", fallingCash);
+		var fallingCash = CashPrefab<Cash>("FallingCash", tapParticle).gameObject;
+		var bankCash = CashPrefab<BankCash>("BankCash", tapParticle);
 
 		var enemyPrefabs = new[]
 		{
@@ -382,6 +375,15 @@ public static class GameplayScene
 		enemy.flashImage = With<UIButton>("Flash", root);
 		enemy.iceCubePrefab = With<UIButton>("IceCube", root).gameObject;
 		return root;
+	}
+
+	static T CashPrefab<T>(string name, GameObject tapParticle) where T : Cash, new()
+	{
+		var cash = Prefab(name).AddComponent<T>();
+		cash.tapParticle = tapParticle;
+		cash.flash = Sprite("Flash", cash.gameObject);
+		cash.sprite = Sprite("Coin", cash.gameObject);
+		return cash;
 	}
 
 	static T BulletPrefab<T>(string name) where T : Bullet, new()
