@@ -400,7 +400,7 @@ public class Game : MonoBehaviour
                 towerButton.priceText.transform.parent
                     = obj.transform.parent;
 
-                var showText = t == ((int)Tower.Type.ShiftBack) && GetCurrentLevel() == 0;
+                var showText = t == ((int)Tower.Type.Normal) && GetCurrentLevel() == 0;
 
                 towerButton.Hide(showText);
 

@@ -51,6 +51,7 @@ public abstract class Tower : MonoBehaviour {
 
 	private float pressTime; // time for pressing the turbo button and for counting will we show tower upgrade window
 	private float timeToPayForTurbo = 0.5f;
+	private bool turboFail; // a failed payment keeps turbo off until the tower is let go
 	protected float turboTimeFor1Coin = 3f;
 	public List<Enemy> touchingEnemies = new List<Enemy>();
 
@@ -77,7 +78,6 @@ public abstract class Tower : MonoBehaviour {
 		}
 		bool turboActive = false;
 		if (Game.Instance.POWERUP_TURBO_UNLOCKED) {
-			bool turboFail = false;
 			if (button.controlState == UIButton.CONTROL_STATE.ACTIVE && EnemyWithinRange()) {
 				pressTime += Time.deltaTime;
 				// The first crystal is charged at 0.5 s of holding, then one every
@@ -101,6 +101,7 @@ public abstract class Tower : MonoBehaviour {
 				// again at 0.5 s.
 				pressTime = 0;
 				timeToPayForTurbo = 0.5f;
+				turboFail = false;
 			}
 
 			turboActive = pressTime >= 0.5f && !turboFail;

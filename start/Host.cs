@@ -108,7 +108,7 @@ public static class Host
 			button.transform.localPosition = new Vector3(x, button.transform.localPosition.y, button.transform.localPosition.z);
 		var cell = GameObject.FindGameObjectsWithTag("Cell").FirstOrDefault(c =>
 			Math.Abs(c.transform.position.x - x) <= 61 && Math.Abs(c.transform.position.y - y) <= 55);
-		button.DragOver(cell);
+		if (button.GetComponent<TowerButton>() != null) button.DragOver(cell); // only tower buttons drop on cells
 		Input.mousePosition = ScreenPoint(x, y);
 		Engine.Run(0.1f);
 		button.Release();

@@ -188,10 +188,10 @@ public class CombatTests
 	[Fact]
 	public void WinningShowsStarsGivesCrystalsAndKeepsTheResults()
 	{
-		Play.Level(0);
+		Play.Level(1);
 		Play.Intro();
-		CashText.Instance.AddCash(240);
-		for (int row = 0; row < 3; ++row)
+		CashText.Instance.AddCash(340);
+		for (int row = 0; row < 4; ++row)
 		{
 			Play.Drop("Normal", row, 0);
 			Play.Drop("Normal", row, 1);
@@ -201,15 +201,15 @@ public class CombatTests
 		Assert.Contains("hp=5", status);
 		Assert.Contains("stars=3", status);
 		Assert.Equal(10 + 3, StoreInventory.GetItemBalance("currency_crystal"));
-		int score = GameStateBase.levels[0].bestScore;
+		int score = GameStateBase.levels[1].bestScore;
 		Assert.Equal(Play.Find<SpriteText>("SummaryScore").Text, "" + score);
 		Assert.True(score > 0);
 		Assert.Equal(GameStateBase.AchievementState.Gold, GameState.achievementWithoutDamageBase);
 
 		PlayerPrefs.Reload();
-		GameStateBase.levels[0].bestScore = 0;
+		GameStateBase.levels[1].bestScore = 0;
 		GameStateBase.Load();
-		Assert.Equal(score, GameStateBase.levels[0].bestScore);
-		Assert.Equal(3, GameStateBase.levels[0].stars);
+		Assert.Equal(score, GameStateBase.levels[1].bestScore);
+		Assert.Equal(3, GameStateBase.levels[1].stars);
 	}
 }

@@ -11,7 +11,6 @@ public class SceneTests
 		var status = Play.Intro();
 		Assert.Contains("board=3x9", status);
 		Assert.Equal(27, GameObject.FindGameObjectsWithTag("Cell").Length);
-		Assert.Contains("buttons=[Bank Normal]", status);
 		Assert.Contains("GUI", status);
 		Assert.Equal(60, Play.Cash);
 		Assert.Equal(0, Game.Instance.boardCamera.transform.position.x, 1);
@@ -49,13 +48,13 @@ public class SceneTests
 	}
 
 	[Fact]
-	public void TheBoardHandleScrollsTheBoardCameraAfterTheIntro()
+	public void TheBoardHandleScrollsTheBoardCameraAfterTheIntroEvenOverCells()
 	{
 		Play.Level(0);
-		Play.Do("drag CameraHandle 50 -330");
+		Play.Do("drag CameraHandle 50 0");
 		Play.Do("wait 6");
 		Assert.Equal(-50, Game.Instance.boardCamera.transform.position.x, 1);
-		Play.Do("drag CameraHandle -500 -330");
+		Play.Do("drag CameraHandle -500 0");
 		var limit = 800 - Camera.main.orthographicSize * Camera.main.aspect - 2;
 		Assert.Equal(limit, Game.Instance.boardCamera.transform.position.x, 1);
 	}
@@ -64,13 +63,16 @@ public class SceneTests
 	public void TheTutorialStepsOnAsBanksAndTowersAreDropped()
 	{
 		Play.Level(0);
-		Assert.Contains("HintDragBankOnBoard", Play.Intro());
+		var status = Play.Intro();
+		Assert.Contains("HintDragBankOnBoard", status);
+		Assert.Contains("buttons=[Bank]", status);
 		Play.Drop("Bank", 0, 0);
-		var status = Play.Drop("Bank", 1, 0);
+		status = Play.Drop("Bank", 1, 0);
 		Assert.Contains("HintCollectMoreCash", status);
-		Assert.DoesNotContain("buttons=[Bank", status);
+		Assert.Contains("buttons=[]", status);
 		status = Play.Do("wait 30");
 		Assert.Contains("HintDragTowerOnBoard", status);
+		Assert.Contains("buttons=[Normal]", status);
 		Play.Drop("Normal", 0, 2);
 		status = Play.Drop("Normal", 1, 2);
 		Assert.Contains("HintProtectBase", status);

@@ -171,11 +171,34 @@ public class StoreTests
 		Play.Do("wait 0.4");
 		Play.Do("hold " + enemy.row + ",0 0.3");
 		Assert.Equal(10, Crystals);
+		int shots = ShotsWhileHeld(120);
+		Assert.Equal(9, Crystals);
+		Assert.True(shots >= 4, "shots: " + shots);
+		Play.Do("hold " + enemy.row + ",0 3");
+		Assert.Equal(7, Crystals);
+	}
+
+	[Fact]
+	public void WithoutCrystalsHoldingATowerKeepsItsNormalRate()
+	{
+		Play.Level(7, crystals: 0);
+		Play.Intro();
+		Play.Do("click ShopClose");
+		var enemy = Play.Spawn(Enemy.Type.Boss);
+		Play.Drop("Normal", enemy.row, 0);
+		Play.Do("wait 0.4");
+		Assert.True(ShotsWhileHeld(360) <= 6);
+		Assert.Equal(0, Crystals);
+	}
+
+	/// <summary>Holds the first tower for the given frames and counts the bullets it fires.</summary>
+	static int ShotsWhileHeld(int frames)
+	{
 		int shots = 0;
 		var active = new GameObject[0];
 		var button = Play.Towers[0].GetComponent<UIButton>();
 		button.Press();
-		for (int i = 0; i < 120; ++i)
+		for (int i = 0; i < frames; ++i)
 		{
 			Engine.Frame();
 			var now = GameObject.FindGameObjectsWithTag("Bullet");
@@ -183,9 +206,6 @@ public class StoreTests
 			active = now;
 		}
 		button.Release();
-		Assert.Equal(9, Crystals);
-		Assert.True(shots >= 4, "shots: " + shots);
-		Play.Do("hold " + enemy.row + ",0 3");
-		Assert.Equal(7, Crystals);
+		return shots;
 	}
 }
