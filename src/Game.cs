@@ -173,10 +173,11 @@ public class Game : MonoBehaviour
 
     void ShuffleRows()
     {
-        // Shuffle in place, walking from the end and swapping each slot with a random earlier one.
+        // Shuffle in place, walking from the end and swapping each slot with a random one at or
+        // before it.
         for (int i = randomizedRows.Length; i > 1; i--)
         {
-            var j = UnityEngine.Random.Range(0, i - 1);
+            var j = UnityEngine.Random.Range(0, i);
 
             var temp = randomizedRows[j];
             randomizedRows[j] = randomizedRows[i - 1];
@@ -960,14 +961,15 @@ public class Game : MonoBehaviour
     }
 
     /// <summary>
-    /// The crystal check happens here, but the enemies are killed and the crystals taken only after
-    /// the one-second delay in LaunchArmageddon. The coroutine is started even when no enemies are
-    /// present yet.
+    /// The crystals are checked and taken here, so a second launch within the delay needs its own
+    /// price; the enemies are killed only after the one-second delay in LaunchArmageddon. The
+    /// coroutine is started even when no enemies are present yet.
     /// </summary>
     void Armageddon()
     {
         if (StoreInventory.GetItemBalance("currency_crystal") >= POWERUP_ARMAGEDDON_PRICE)
         {
+            StoreInventory.TakeItem("currency_crystal", POWERUP_ARMAGEDDON_PRICE);
             StartCoroutine(LaunchArmageddon());
 
             foreach (var comet in comets)
@@ -1116,7 +1118,7 @@ public class Game : MonoBehaviour
 
     /// <summary>
     /// Enemies are looked up again after the delay, so enemies spawned during that second are also
-    /// killed. The price is taken after the kills.
+    /// killed. The price was already taken in Armageddon.
     /// </summary>
     IEnumerator LaunchArmageddon()
     {
@@ -1134,8 +1136,6 @@ public class Game : MonoBehaviour
         {
             { "armageddon ", GetCurrentLevel() + 1 },
         });
-
-        StoreInventory.TakeItem("currency_crystal", POWERUP_ARMAGEDDON_PRICE);
 
         armageddonButton.gameObject.SetActive(POWERUP_ARMAGEDDON_UNLOCKED);
     }

@@ -135,6 +135,8 @@ public class StoreTests
 		Play.Spawn(Enemy.Type.Boss);
 		Play.Spawn(Enemy.Type.Normal);
 		Play.Do("click Armageddon");
+		Assert.Contains("BuyCrystals", Play.Do("click Armageddon"));
+		Play.Do("click ShopClose");
 		Assert.Equal(2, Play.Enemies.Length);
 		Assert.Contains("powerupArmageddon", AudioSource.played);
 		float cometY = GameObject.FindGameObjectsWithTag("Comet").Min(c => c.transform.position.y);
