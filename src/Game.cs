@@ -299,11 +299,11 @@ public class Game : MonoBehaviour
 
         for (int i = 0; i < comets.Length; ++i)
         {
-            float yStep = 80;
-            float yStart = -300;
+            float step = 80;
+            float xStart = -300;
             // Comets are placed diagonally. Comet i sits at x = -300 + 240·i and y = 600 + 160·i.
             comets[i] = ((GameObject)Instantiate(cometPrefab,
-                new Vector3(i * yStep * 3 + yStart, 600 + i * yStep * 2, -5),
+                new Vector3(i * step * 3 + xStart, 600 + i * step * 2, -5),
                 Quaternion.identity)).GetComponent<Comet>();
         }
 
@@ -415,11 +415,9 @@ public class Game : MonoBehaviour
 
         // crystal crusher
 
-        var level2 = 1;
-
         // The crystal crusher appears from level index 2 onward, in the next free slot after the
         // tower buttons.
-        if (GetCurrentLevel() > level2)
+        if (GetCurrentLevel() > 1)
         {
             var crushObjPos = crystalCrusher.transform.localPosition;
             crushObjPos.x = -500 + towerX * 110;
@@ -471,7 +469,7 @@ public class Game : MonoBehaviour
 
         // The centre move ends the sweep. Its completion either shows the unlock popup or goes
         // straight to the game GUI.
-        var espa = LeanTween.move(boardCamera.gameObject,
+        var centerMove = LeanTween.move(boardCamera.gameObject,
             new Vector3(0, 0, 0),
             CAMERA_MOVE_CENTER_TIME)
             .setDelay(FADE_DELAY)
@@ -481,10 +479,10 @@ public class Game : MonoBehaviour
 
         // Flags for unlock popups already shown. HidePopup writes them, so each popup appears at
         // most once per device.
-        bool armAsPopup = PlayerPrefs.GetInt("POPUP_ARMAGEDDON_SHOWED", 0) == 1;
-        bool tapAsPopup = PlayerPrefs.GetInt("POPUP_TAP_ENEMY_SHOWED", 0) == 1;
-        bool turboAsPopup = PlayerPrefs.GetInt("POPUP_TURBO_SHOWED", 0) == 1;
-        bool upgradesAsPopup = PlayerPrefs.GetInt("POPUP_UPGRADES_SHOWED", 0) == 1;
+        bool armageddonShowed = PlayerPrefs.GetInt("POPUP_ARMAGEDDON_SHOWED", 0) == 1;
+        bool tapEnemyShowed = PlayerPrefs.GetInt("POPUP_TAP_ENEMY_SHOWED", 0) == 1;
+        bool turboShowed = PlayerPrefs.GetInt("POPUP_TURBO_SHOWED", 0) == 1;
+        bool upgradesShowed = PlayerPrefs.GetInt("POPUP_UPGRADES_SHOWED", 0) == 1;
         bool towerFreezerShowed = PlayerPrefs.GetInt("POPUP_TOWER_FREEZER_SHOWED") == 1;
         bool towerShiftbackShowed = PlayerPrefs.GetInt("POPUP_TOWER_SHIFTBACK_SHOWED") == 1;
         bool towerRocketShowed = PlayerPrefs.GetInt("POPUP_TOWER_ROCKET_SHOWED") == 1;
@@ -493,10 +491,10 @@ public class Game : MonoBehaviour
         // A popup is needed only on the exact level that unlocks a feature, and only if that
         // feature's popup has not been shown yet.
         bool needShow =
-            GetCurrentLevel() == POWERUP_ARMAGEDDON_UNLOCK_LEVEL && !armAsPopup
-            || GetCurrentLevel() == POWERUP_TURBO_UNLOCK_LEVEL && !turboAsPopup
-            || GetCurrentLevel() == POWERUP_TAP_ENEMY_UNLOCK_LEVEL && !tapAsPopup
-            || GetCurrentLevel() == UPGRADES_LEVEL && !upgradesAsPopup
+            GetCurrentLevel() == POWERUP_ARMAGEDDON_UNLOCK_LEVEL && !armageddonShowed
+            || GetCurrentLevel() == POWERUP_TURBO_UNLOCK_LEVEL && !turboShowed
+            || GetCurrentLevel() == POWERUP_TAP_ENEMY_UNLOCK_LEVEL && !tapEnemyShowed
+            || GetCurrentLevel() == UPGRADES_LEVEL && !upgradesShowed
             || GetCurrentLevel() == TOWER_FREEZER_UNLOCK_LEVEL && !towerFreezerShowed
             || GetCurrentLevel() == TOWER_SHIFTBACK_UNLOCK_LEVEL && !towerShiftbackShowed
             || GetCurrentLevel() == TOWER_ROCKET_UNLOCK_LEVEL && !towerRocketShowed
@@ -565,11 +563,11 @@ public class Game : MonoBehaviour
 
         if (needShow)
         {   
-            espa.setOnComplete(ShowPopup);
+            centerMove.setOnComplete(ShowPopup);
         }
         else
         {
-            espa.setOnComplete(ShowGUI);
+            centerMove.setOnComplete(ShowGUI);
         }
 
         armageddonButton.gameObject.SetActive(POWERUP_ARMAGEDDON_UNLOCKED);
@@ -820,12 +818,10 @@ public class Game : MonoBehaviour
 
         float rowPos = boardCells[row, 0].transform.position.y;
 
-        GameObject obj = enemyPrefabs[(int)enemyType];
-
         // Enemies come from the object pool at x = 600 on their row's height. Reset is called
         // after the row is set, since pooled objects keep state from their last use.
         var enemyController = ObjectPool.Spawn(
-            obj,
+            enemyPrefabs[(int)enemyType],
             new Vector3(600, rowPos, -50f),
             Quaternion.identity).GetComponent<Enemy>();
 
@@ -858,8 +854,8 @@ public class Game : MonoBehaviour
         if (fastForward)
         {
             // Pulses the fast-forward button between scale 1 and 1.125 while it is active.
-            float fc = (Mathf.Sin(Time.realtimeSinceStartup * 16) + 1) / 16 + 1;
-            fastForwardButton.gameObject.transform.localScale = new Vector3(fc, fc, fc);
+            float pulseScale = (Mathf.Sin(Time.realtimeSinceStartup * 16) + 1) / 16 + 1;
+            fastForwardButton.gameObject.transform.localScale = new Vector3(pulseScale, pulseScale, pulseScale);
         }
         else
         {
