@@ -28,8 +28,8 @@ public class CashText : MonoBehaviour
 	[HideInInspector]
 	public SpriteText cashText;
 
-	private int cash = 100;
-	private int cashSum = 100;
+	private int cash = Game.PLAYER_INITIAL_CASH;
+	private int cashSum = Game.PLAYER_INITIAL_CASH;
 
 	void Start()
 	{
@@ -43,7 +43,7 @@ public class CashText : MonoBehaviour
 
 		if (Game.Instance.GetCurrentLevel() == 0)
 		{
-			cash = cashSum = 60;
+			cash = cashSum = Game.PLAYER_INITIAL_CASH_ON_TUTORIAL;
 
 		}
 	

@@ -59,7 +59,7 @@ public class CollisionManager : MonoBehaviour
 				foreach(GameObject enemyGameObjects in enemies)
 				{
 					if (Distance(enemyGameObjects.transform.position, touchPos) <= ENEMY_TAP_RADIUS
-						&& CashText.Instance.HasCash(ENEMY_CRUSH_PRICE*5))
+						&& CashText.Instance.HasCash(Game.POWERUP_TAP_ENEMY_PRICE))
 					{
 						Vector3 sourceScreenPoint = Input.mousePosition;
 						Vector3 targetWorldPoint = Game.Instance.particleCamera.ScreenToWorldPoint(sourceScreenPoint);
@@ -68,9 +68,9 @@ public class CollisionManager : MonoBehaviour
 						particle.transform.position = targetWorldPoint;
 
 						// Pay cash
-						CashText.Instance.PayCash(ENEMY_CRUSH_PRICE*5);
+						CashText.Instance.PayCash(Game.POWERUP_TAP_ENEMY_PRICE);
 
-						enemyGameObjects.GetComponent<Enemy>().OnHit(1.7f,true);
+						enemyGameObjects.GetComponent<Enemy>().OnHit(Game.POWERUP_TAP_ENEMY_DAMAGE,true);
 
 						crushedEnemy = true;
 					}
@@ -108,7 +108,7 @@ public class CollisionManager : MonoBehaviour
 			{
 				if (Distance(enemyGameObjects.transform.position, touchPos) <= ENEMY_CRUSH_RADIUS)
 				{
-					if (Soomla.Store.StoreInventory.GetItemBalance("currency_crystal") >= 1)
+					if (Soomla.Store.StoreInventory.GetItemBalance("currency_crystal") >= ENEMY_CRUSH_PRICE)
 					{
 						StartCoroutine(enemyGameObjects.GetComponent<Enemy>().FreezeAndKill(3));
 						CFX_SpawnSystem.GetNextObject(tapEnemyParticle).transform.position = targetWorldPoint;

@@ -11,7 +11,7 @@ public class Enemy : MonoBehaviour {
 	public const float ENEMY_ONE_VALUE = 1f;
 	public const float ENEMY_TWO_VALUE = 1.2f;
 	public const float ENEMY_THREE_VALUE = 1.5f;
-	public const float ENEMY_FOUR_VLUE = 2f;
+	public const float ENEMY_FOUR_VALUE = 2f;
 
 	public int points = 5;
 	public float mass = 80;
@@ -227,7 +227,7 @@ public class Enemy : MonoBehaviour {
 			// Kills 0.3 s before the freeze would end.
 			yield return new WaitForSeconds(time - 0.3f);
 			Kill();
-			Soomla.Store.StoreInventory.TakeItem("currency_crystal", 1);    
+			Soomla.Store.StoreInventory.TakeItem("currency_crystal", ENEMY_CRUSH_PRICE);    
 			crystalFreezer = false;			
 		}
 	}

@@ -331,9 +331,9 @@ public class Game : MonoBehaviour
             language = (int)Language.RU;
         }
 
-        // Normal play runs at 100 / 66.67 ≈ 1.5× speed. SetTimeScale uses the same expression, so
-        // both must change together.
-        UnityEngine.Time.timeScale = POWERUP_CRYSTAL_ENEMY_DAMAGE / 66.6666666f; //1.5f;
+        // Normal play runs at 1.5× speed. SetTimeScale uses the same value, so both must change
+        // together.
+        UnityEngine.Time.timeScale = 1.5f;
 
 
         var level = GameStateBase.levels[GetCurrentLevel()];
@@ -341,16 +341,16 @@ public class Game : MonoBehaviour
         var enemyValues = new EnemySpawner.EnemyValue[4];
 
         enemyValues[0].enemyType = Enemy.Type.Normal;
-        enemyValues[0].value = 1.0f;
+        enemyValues[0].value = Enemy.ENEMY_ONE_VALUE;
 
         enemyValues[1].enemyType = Enemy.Type.Fast;
-        enemyValues[1].value = 1.2f;
+        enemyValues[1].value = Enemy.ENEMY_TWO_VALUE;
 
         enemyValues[2].enemyType = Enemy.Type.Crusher;
-        enemyValues[2].value = 1.5f;
+        enemyValues[2].value = Enemy.ENEMY_THREE_VALUE;
 
         enemyValues[3].enemyType = Enemy.Type.Boss;
-        enemyValues[3].value = 2f;
+        enemyValues[3].value = Enemy.ENEMY_FOUR_VALUE;
         
 
         EnemySpawner.Instance.DefineEnemyValues(enemyValues);
@@ -579,7 +579,7 @@ public class Game : MonoBehaviour
     {
         if(GetCurrentLevel() >= POWERUP_ARMAGEDDON_UNLOCK_LEVEL)
         {
-            if (StoreInfo.Currencies[0].GetBalance() < BANK_CASH_VALUE_NORMAL)
+            if (StoreInfo.Currencies[0].GetBalance() < 10)
             {
                 OpenShop();
             }
@@ -914,11 +914,11 @@ public class Game : MonoBehaviour
     }
 
     /// <summary>
-    /// Fast forward is 3×, and normal speed is the same ≈1.5× set in Start.
+    /// Fast forward is 3×, and normal speed is the same 1.5× set in Start.
     /// </summary>
     void SetTimeScale()
     {
-        Time.timeScale = fastForward ? 3.0f : POWERUP_CRYSTAL_ENEMY_DAMAGE / 66.6666666f; //1.5f;
+        Time.timeScale = fastForward ? 3.0f : 1.5f;
     }
 
     void Armageddonold()

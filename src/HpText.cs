@@ -22,7 +22,7 @@ public class HpText : MonoBehaviour
     /// The base starts with 5 hit points; OnSaveMe resets it to 5.
     /// </summary>
     Vector3 startPos;
-    int hp = 5;
+    int hp = Game.PLAYER_INITIAL_HP;
 
     void Start()
     {
@@ -46,7 +46,7 @@ public class HpText : MonoBehaviour
     void Update() { }
 
     public void OnSaveMe() {
-        hp = 5;
+        hp = Game.PLAYER_INITIAL_HP;
         GetComponent<SpriteText>().Text = "" + hp;
     }
 

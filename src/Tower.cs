@@ -50,7 +50,7 @@ public abstract class Tower : MonoBehaviour {
 	}
 
 	private float pressTime; // time for pressing the turbo button and for counting will we show tower upgrade window
-	private float timeToPayForTurbo = 0.5f;
+	private float timeToPayForTurbo = Game.POWERUP_TURBO_START_TIME;
 	private bool turboFail; // a failed payment keeps turbo off until the tower is let go
 	protected float turboTimeFor1Coin = 3f;
 	public List<Enemy> touchingEnemies = new List<Enemy>();
@@ -86,7 +86,7 @@ public abstract class Tower : MonoBehaviour {
 				while (pressTime >= timeToPayForTurbo) { // in case of time lags
 				// timeToPayForTurbo is 0.5 only before the first payment, so the sound plays once
 				// per hold.
-				if (timeToPayForTurbo == 0.5f) { // play sound first time
+				if (timeToPayForTurbo == Game.POWERUP_TURBO_START_TIME) { // play sound first time
 						SoundsContainer.Instance.towerTurbo.PlayOneShot(SoundsContainer.Instance.towerTurbo.clip);
 					}
 					if (StoreInventory.GetItemBalance(GameStoreAssets.CRYSTAL_CURRENCY_ITEM_ID) > 0) {
@@ -100,22 +100,22 @@ public abstract class Tower : MonoBehaviour {
 				// Letting go, or having no enemy in range, resets billing, so the next hold pays
 				// again at 0.5 s.
 				pressTime = 0;
-				timeToPayForTurbo = 0.5f;
+				timeToPayForTurbo = Game.POWERUP_TURBO_START_TIME;
 				turboFail = false;
 			}
 
-			turboActive = pressTime >= 0.5f && !turboFail;
+			turboActive = pressTime >= Game.POWERUP_TURBO_START_TIME && !turboFail;
 		}
 		if (turboActive) {
 			// Turbo drains the fire timer four times as fast, matching the 4x animation speed
 			// below.
-			timeToNextFire -= Time.deltaTime * 4;
+			timeToNextFire -= Time.deltaTime * Game.POWERUP_TURBO_SPEEDUP;
 		} else {
 			timeToNextFire -= Time.deltaTime;
 		}
 
 		foreach (AnimationState state in spriteAnimation) {
-			state.speed = turboActive ? 4f : 1f;
+			state.speed = turboActive ? Game.POWERUP_TURBO_SPEEDUP : 1f;
 		}
 		// Shoot
 		if (timeToNextFire < 0f && EnemyWithinRange() && !firstUpdate) {
@@ -129,7 +129,7 @@ public abstract class Tower : MonoBehaviour {
 		}
 
 		// Fixing UIButton
-		GetComponent <UIButton>().scriptWithMethodToInvoke = this;;
+		GetComponent <UIButton>().scriptWithMethodToInvoke = this;
 		firstUpdate = false;
 	}
 
@@ -145,7 +145,7 @@ public abstract class Tower : MonoBehaviour {
 
 	private void ShowUpgradePanel() {
 		// Only a press shorter than the 0.5 s turbo threshold opens the upgrade panel.
-		if (pressTime < 0.5f) {
+		if (pressTime < Game.POWERUP_TURBO_START_TIME) {
 			UpgradePanel.Instance.Open(this);
         }
 	}

@@ -8,9 +8,9 @@ public class TowerBank : Tower {
 		// Cash comes every 10 s on level 0 and every 20 s elsewhere. With the speed upgrade that
 		// becomes 80%: 8 or 16 s.
 		if (Game.Instance.GetCurrentLevel() == 0) {
-			fireIntervalNormalSpeed = 10f;
+			fireIntervalNormalSpeed = Game.BANK_CASH_SPAWN_INTERVAL_ON_TUTORIAL;
 		} else {
-			fireIntervalNormalSpeed = 20f;
+			fireIntervalNormalSpeed = Game.BANK_CASH_SPAWN_INTERVAL;
 		}
 		fireIntervalUpgradedSpeed = 0.8f * fireIntervalNormalSpeed;
 	}
@@ -18,9 +18,9 @@ public class TowerBank : Tower {
 	private int cashValue {
 		get { // amount of spawned money
 			if (powerUpgraded) {
-				return 15;
+				return Game.BANK_CASH_VALUE_UPGRADED;
 			} else {
-				return 10;
+				return Game.BANK_CASH_VALUE_NORMAL;
 			}
 		}
 	}
