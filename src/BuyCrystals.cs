@@ -87,21 +87,21 @@ public class BuyCrystals : MonoBehaviour
 			Debug.Log("watch video appodeal ads");
 			Appodeal.show(AppodealAds.Unity.Common.AppodealAdType.RewardedVideo);
 
-            string resultS = "video ad";
-            IDictionary<string, object> noParameters = new Dictionary<string, object>();
-            noParameters.Add("appodeal ", Appodeal.isLoaded(AppodealAds.Unity.Common.AppodealAdType.RewardedVideo));
+            string eventName = "video ad";
+            IDictionary<string, object> parameters = new Dictionary<string, object>();
+            parameters.Add("appodeal ", Appodeal.isLoaded(AppodealAds.Unity.Common.AppodealAdType.RewardedVideo));
 
-            UnityAnalytics.CustomEvent(resultS, noParameters);
+            UnityAnalytics.CustomEvent(eventName, parameters);
 		}
 		else
 		{
 			UnityEngine.Advertisements.Advertisement.Show("rewardedVideo");
             Debug.Log("watch video UnityAds");
-            string resultS = "video ad";
-            IDictionary<string, object> noParameters = new Dictionary<string, object>();
-            noParameters.Add("unityads ", UnityEngine.Advertisements.Advertisement.isReady("rewardedVideo"));
+            string eventName = "video ad";
+            IDictionary<string, object> parameters = new Dictionary<string, object>();
+            parameters.Add("unityads ", UnityEngine.Advertisements.Advertisement.isReady("rewardedVideo"));
 
-            UnityAnalytics.CustomEvent(resultS, noParameters);
+            UnityAnalytics.CustomEvent(eventName, parameters);
 		}
 	}
 

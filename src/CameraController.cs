@@ -6,17 +6,17 @@ public class CameraController : MonoBehaviour
 
 	public Camera[] otherCameras;
 
-	private float[] storedOrtographicSizes;
+	private float[] storedOrthographicSizes;
 
 	void Start()
 	{
 		if (started) return;
 		started = true;
 
-		storedOrtographicSizes = new float[otherCameras.Length];
+		storedOrthographicSizes = new float[otherCameras.Length];
 		for (int i = 0; i < otherCameras.Length; ++i)
 		{
-			storedOrtographicSizes[i] = otherCameras[i].orthographicSize;
+			storedOrthographicSizes[i] = otherCameras[i].orthographicSize;
 		}
 	}
 
@@ -38,7 +38,7 @@ public class CameraController : MonoBehaviour
 
 		for (int i = 0; i < otherCameras.Length; ++i)
 		{
-			otherCameras[i].orthographicSize = camera.orthographicSize / (TotalHeight / 2) * storedOrtographicSizes[i];
+			otherCameras[i].orthographicSize = camera.orthographicSize / (TotalHeight / 2) * storedOrthographicSizes[i];
 		}
 	}
 }

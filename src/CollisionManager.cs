@@ -56,9 +56,9 @@ public class CollisionManager : MonoBehaviour
 			{
 				bool crushedEnemy = false;
 
-				foreach(GameObject enemyGameObjects in enemies)
+				foreach(GameObject enemyGameObject in enemies)
 				{
-					if (Distance(enemyGameObjects.transform.position, touchPos) <= ENEMY_TAP_RADIUS
+					if (Distance(enemyGameObject.transform.position, touchPos) <= ENEMY_TAP_RADIUS
 						&& CashText.Instance.HasCash(Game.POWERUP_TAP_ENEMY_PRICE))
 					{
 						Vector3 sourceScreenPoint = Input.mousePosition;
@@ -70,7 +70,7 @@ public class CollisionManager : MonoBehaviour
 						// Pay cash
 						CashText.Instance.PayCash(Game.POWERUP_TAP_ENEMY_PRICE);
 
-						enemyGameObjects.GetComponent<Enemy>().OnHit(Game.POWERUP_TAP_ENEMY_DAMAGE,true);
+						enemyGameObject.GetComponent<Enemy>().OnHit(Game.POWERUP_TAP_ENEMY_DAMAGE,true);
 
 						crushedEnemy = true;
 					}
@@ -104,13 +104,13 @@ public class CollisionManager : MonoBehaviour
 			currentCrystalCrusherParticle.transform.position = targetWorldPoint;
 			bool crushedEnemy = false;
 
-			foreach (GameObject enemyGameObjects in enemies)
+			foreach (GameObject enemyGameObject in enemies)
 			{
-				if (Distance(enemyGameObjects.transform.position, touchPos) <= ENEMY_CRUSH_RADIUS)
+				if (Distance(enemyGameObject.transform.position, touchPos) <= ENEMY_CRUSH_RADIUS)
 				{
 					if (Soomla.Store.StoreInventory.GetItemBalance("currency_crystal") >= ENEMY_CRUSH_PRICE)
 					{
-						StartCoroutine(enemyGameObjects.GetComponent<Enemy>().FreezeAndKill(3));
+						StartCoroutine(enemyGameObject.GetComponent<Enemy>().FreezeAndKill(3));
 						CFX_SpawnSystem.GetNextObject(tapEnemyParticle).transform.position = targetWorldPoint;
 
 						crushedEnemy = true;
@@ -172,22 +172,22 @@ public class CollisionManager : MonoBehaviour
 			enemy.touchingTower = false;
 			if (!enemy.gameObject.activeSelf) continue;
 
-			foreach (GameObject towerGameObjecy in towers)
+			foreach (GameObject towerGameObject in towers)
 			{
-				if (towerGameObjecy == null) continue;
-				if (Distance(enemyGameObject.transform.position, towerGameObjecy.transform.position) <= TOWER_RADIUS)
+				if (towerGameObject == null) continue;
+				if (Distance(enemyGameObject.transform.position, towerGameObject.transform.position) <= TOWER_RADIUS)
 				{
-					Tower tower = towerGameObjecy.GetComponent<Tower>();
+					Tower tower = towerGameObject.GetComponent<Tower>();
 
 					if (tower != null)
 					{
 						if (!enemy.touchingTower)
 						{
 							enemy.touchingTower = true;
-							enemy.OnTouchingTower(towerGameObjecy.GetComponent<Tower>());
+							enemy.OnTouchingTower(towerGameObject.GetComponent<Tower>());
 						}
 
-						towerGameObjecy.GetComponent<Tower>().touchingEnemies.Add(enemy);
+						towerGameObject.GetComponent<Tower>().touchingEnemies.Add(enemy);
 					}
 
 				}

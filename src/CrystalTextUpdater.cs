@@ -6,7 +6,7 @@ public class CrystalTextUpdater : MonoBehaviour {
 	/// <summary>
 	/// Starts at -1 so the first frame always draws and pops.
 	/// </summary>
-	private int lastUpdate = -1;
+	private int lastBalance = -1;
 	
 	// Use this for initialization
 	void Start () {
@@ -19,10 +19,10 @@ public class CrystalTextUpdater : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Index 0 is the crystal currency, the only one GameStoreAssets defines.
-		int text = StoreInfo.Currencies[0].GetBalance();
-		if(text != lastUpdate) {
-			lastUpdate = text;
-			spriteText.Text = text.ToString();
+		int balance = StoreInfo.Currencies[0].GetBalance();
+		if(balance != lastBalance) {
+			lastBalance = balance;
+			spriteText.Text = balance.ToString();
 			LeanTween.cancel(gameObject);
 			float r = 1.3f;
 			transform.localScale = new Vector3(r, r, r);

@@ -206,10 +206,10 @@ public class Enemy : MonoBehaviour {
 
 	public void SpawnPow() {
 
-		var p = Camera.main.WorldToScreenPoint(transform.position - Game.Instance.boardCamera.transform.localPosition);
-		Vector3 d = Game.Instance.particleCamera.ScreenToWorldPoint(p);
-		GameObject pp = CFX_SpawnSystem.GetNextObject(powPrefab, true);
-		pp.transform.position = d;
+		var screenPoint = Camera.main.WorldToScreenPoint(transform.position - Game.Instance.boardCamera.transform.localPosition);
+		Vector3 particlePosition = Game.Instance.particleCamera.ScreenToWorldPoint(screenPoint);
+		GameObject pow = CFX_SpawnSystem.GetNextObject(powPrefab, true);
+		pow.transform.position = particlePosition;
 	}
 
 	public void Freeze(float time) {

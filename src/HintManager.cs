@@ -58,10 +58,10 @@ public class HintManager : MonoBehaviour
     {
         if (MenuState.jsonParamsRoot.GetString("language") == "english")
         {
-            language = 0;
+            language = (int)Language.EN;
         } else 
         {
-            language = 1;
+            language = (int)Language.RU;
         }
 
         hintDragBankOnBoard.SetActive(false);

@@ -13,8 +13,7 @@ public class OpenPopupAtShopClose : MonoBehaviour
     public static OpenPopupAtShopClose Create(BuyCrystals inShop, LimitedTimeOffer inPopup)
     {
         var go = new GameObject("OpenPopupAtShopClose");
-        var script = go.AddComponent<OpenPopupAtShopClose>().set(inShop, inPopup);
-        return script;
+        return go.AddComponent<OpenPopupAtShopClose>().set(inShop, inPopup);
     }
 
     OpenPopupAtShopClose set(BuyCrystals inShop, LimitedTimeOffer inPopup)

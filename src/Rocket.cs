@@ -22,8 +22,6 @@ public class Rocket : Bullet
         // Moves right at 300 units per second, and the rocket returns to the pool once x passes
         // 1000.
         transform.position += new Vector3(SPEED * Time.deltaTime, 0, 0);
-        Vector3 bullet_screen = Camera.main.WorldToScreenPoint(transform.position);
-        Vector3 particlePos = Game.Instance.particleCamera.ScreenToWorldPoint(bullet_screen);
 
         if (transform.position.x > 1000)
         {
@@ -60,8 +58,8 @@ public class Rocket : Bullet
         GameObject go = CFX_SpawnSystem.GetNextObject(hitParticlePrefab, true);
         // Removes the board camera offset, then maps through screen space so the hit particle
         // appears under the particle camera.
-        Vector3 bullet_screen = Camera.main.WorldToScreenPoint(transform.position - Game.Instance.boardCamera.transform.localPosition);
-        Vector3 particlePos = Game.Instance.particleCamera.ScreenToWorldPoint(bullet_screen);
+        Vector3 bulletScreenPoint = Camera.main.WorldToScreenPoint(transform.position - Game.Instance.boardCamera.transform.localPosition);
+        Vector3 particlePos = Game.Instance.particleCamera.ScreenToWorldPoint(bulletScreenPoint);
         go.transform.position = particlePos;
 
         // Returns the rocket to the pool after exactly one hit.

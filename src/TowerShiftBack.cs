@@ -18,7 +18,7 @@ public class TowerShiftBack : Tower {
 	}
 
 	public override void Fire () {
-		bool enemyHited = false;
+		bool enemyHit = false;
 		// Only enemies touching the tower are pushed, and inactive ones are skipped. The sound
 		// plays once per volley.
 		foreach (Enemy enemy in touchingEnemies) {
@@ -30,10 +30,10 @@ public class TowerShiftBack : Tower {
 					enemy.ShiftBack(1900f);
 					enemy.OnHit(NORMAL_DAMAGE, true);
 				}
-				enemyHited = true;
+				enemyHit = true;
 			}
 		}
-		if (enemyHited) {
+		if (enemyHit) {
 			SoundsContainer.Instance.enemyHitShiftback.PlayOneShot(SoundsContainer.Instance.enemyHitShiftback.clip);
 		}
 	}
